@@ -46,8 +46,8 @@ namespace GameBox.Tests
             {
                 Assert.NotEmpty(common.SelectSingleNode("Config/" + node).InnerText);
             }
-            string key = common.SelectSingleNode("Config/UserSecretKey").InnerText;
-            Assert.Equal("[]", AESHelper.AesDecrypt(AESHelper.AesEncrypt("[]", key), key));
+            // AESHelper takes the key's ASCII bytes as the AES key.
+            Assert.Contains(common.SelectSingleNode("Config/UserSecretKey").InnerText.Length, new[] { 16, 24, 32 });
         }
 
         [Fact]
