@@ -36,8 +36,7 @@ namespace GameBox
             this.message = message;
             GameGlobal.share.addVisibleWindow(this);
             GameGlobal.share.updateDialogWindow = this;
-            path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Templates)
-                + "\\" + GameGlobal.share.gameConfig.gameName + " Setup.exe";
+            path = GameGlobal.share.gameConfig.updateSetupPath();
             String text = Application.Current.FindResource("game_discover_new_version") as String;
             this.contentTextBlock.Text = text + " "+message;
             this.progressBar.Visibility = Visibility.Hidden;

@@ -71,6 +71,11 @@ namespace GameBox.Utils
             return appCachePath() + "\\update_showed.cache";
         }
 
+        public string updateSetupPath()
+        {
+            return Environment.GetFolderPath(Environment.SpecialFolder.Templates) + "\\" + gameName + " Setup.exe";
+        }
+
         public string loginUrl()
         {
             return playHost + "/gamebox/" + webVersion + "/template/login.php?lg=" + language + "&gameid=" + gameId + "&maintype=play&page=login&account=oas&version=" + clientVersion + "&channel=" + channel + "&playertype=logingame";

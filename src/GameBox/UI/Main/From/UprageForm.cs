@@ -39,8 +39,7 @@ namespace GameBox.UI.Main.From
             this.message = message;
             GameGlobal.share.addVisibleWindow(this);
             GameGlobal.share.uprageForm = this;
-            path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Templates)
-                + "\\" + GameGlobal.share.gameConfig.gameName + " Setup.exe";
+            path = GameGlobal.share.gameConfig.updateSetupPath();
 
             Text = GameGlobal.localized("game_update");
             FormBorderStyle = FormBorderStyle.FixedDialog;
