@@ -70,20 +70,31 @@ namespace GameBox
                 {
                     try
                     {
-                        System.IO.Stream ss = respone.GetResponseStream();
-                        System.IO.Stream fs = new FileStream(path, FileMode.Create);
-                        byte[] bArr = new byte[1024];
-                        long sizes = 0;
-                        int size = ss.Read(bArr, 0, bArr.Length);
-                        while (size > 0 && !windowClosed)
+                        using (System.IO.Stream ss = respone.GetResponseStream())
+                        using (System.IO.Stream fs = new FileStream(path, FileMode.Create))
                         {
-                            fs.Write(bArr, 0, size);
-                            sizes += size;
-                            progressBar.Dispatcher.BeginInvoke(new ProgressBarSetter(this.SetProgressBar), sizes);
-                            size = ss.Read(bArr, 0, bArr.Length);
+                            byte[] bArr = new byte[1024];
+                            long sizes = 0;
+                            int size = ss.Read(bArr, 0, bArr.Length);
+                            while (size > 0 && !windowClosed)
+                            {
+                                fs.Write(bArr, 0, size);
+                                sizes += size;
+                                progressBar.Dispatcher.BeginInvoke(new ProgressBarSetter(this.SetProgressBar), sizes);
+                                size = ss.Read(bArr, 0, bArr.Length);
+                            }
+                            ss.Close();
+                            fs.Close();
+                            if (maxPregressValue < 0 && !windowClosed)
+                            {
+                                // No content length: the download is complete once the stream ends.
+                                this.Dispatcher.BeginInvoke(new Action(() =>
+                                {
+                                    maxPregressValue = this.progressBar.Maximum = sizes;
+                                    SetProgressBar(sizes);
+                                }));
+                            }
                         }
-                        ss.Close();
-                        fs.Close();
                     }
                     catch (Exception)
                     {
@@ -106,8 +117,11 @@ namespace GameBox
         public delegate void ProgressBarSetter(double value);
         public void SetProgressBar(double value)
         {
-            this.progressBar.Value = value;
-            this.pregressTextBlock.Text = String.Format("{0:P}", value / maxPregressValue);
+            if (maxPregressValue > 0)
+            {
+                this.progressBar.Value = value;
+                this.pregressTextBlock.Text = String.Format("{0:P}", value / maxPregressValue);
+            }
 
             if (Math.Abs(maxPregressValue - value) <= 0.001d)
             {
@@ -132,6 +146,8 @@ namespace GameBox
                 {
                     System.Console.WriteLine(err.Message);
                 }
+                closeWindow(true);
+                return;
             }
             closeWindow();
         }

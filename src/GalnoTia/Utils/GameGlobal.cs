@@ -42,6 +42,7 @@ namespace GalnoTia.Utils
                 System.IO.Stream stream = info.Stream;
                 System.IO.StreamReader sr = new System.IO.StreamReader(stream);
                 string xmlStr = sr.ReadToEnd();
+                sr.Close();
                 doc.LoadXml(xmlStr);
                 System.Xml.XmlNode rootnodex = doc.ChildNodes[0];
                 System.Xml.XmlNodeList textObjectNodes = rootnodex.ChildNodes;
@@ -119,7 +120,7 @@ namespace GalnoTia.Utils
                         {
                             if (swindow.Visibility == System.Windows.Visibility.Hidden)
                             {
-                                swindow.ShowDialog();
+                                swindow.Dispatcher.BeginInvoke(new Action(() => swindow.ShowDialog()));
                             }
                         }
                     }
@@ -143,12 +144,15 @@ namespace GalnoTia.Utils
                         {
                             if (sform.Visible == false)
                             {
-                                try
+                                form.BeginInvoke(new Action(() =>
                                 {
-                                    sform.ShowDialog();
-                                }catch (Exception)
-                                {
-                                }
+                                    try
+                                    {
+                                        sform.ShowDialog();
+                                    }catch (Exception)
+                                    {
+                                    }
+                                }));
                             }
                         }
                     }

@@ -115,6 +115,7 @@ namespace GameBox.Utils
                 HttpWebResponse response = request.EndGetResponse(asyncResult) as HttpWebResponse;
                 StreamReader reader = new StreamReader(response.GetResponseStream());
                 string json = reader.ReadToEnd();
+                response.Close();
                 if (currentWindow is System.Windows.Window)
                 {
                     System.Windows.Window currentSystemWindow = currentWindow as System.Windows.Window;

@@ -37,6 +37,11 @@ namespace GameBox.Utils
 
         public void OnComplete()
         {
+            if (cookieManagers == null && newBrowser != null)
+            {
+                // The callback can run before copyCookies has stored the manager.
+                cookieManagers = newBrowser.GetBrowserHost().RequestContext.GetDefaultCookieManager(null);
+            }
             if (cookieManagers != null)
             {
                 if (oldCookies != null)

@@ -153,6 +153,7 @@ namespace GameBox.Utils
                 config.preGameId = document.SelectSingleNode("Config/PreGameId").InnerText;
                 config.aboutImageName = document.SelectSingleNode("Config/AboutImageName").InnerText;
                 config.supportHost = document.SelectSingleNode("Config/SupportHost").InnerText;
+                streamConfig.Close();
 
                 uri = new Uri(GameResource.resourceRoot() + "Resource/Config/Common.cfg", UriKind.Relative);
                 xmlInfo = Application.GetResourceStream(uri);

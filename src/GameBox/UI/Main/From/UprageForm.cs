@@ -78,20 +78,31 @@ namespace GameBox.UI.Main.From
                 {
                     try
                     {
-                        System.IO.Stream ss = respone.GetResponseStream();
-                        System.IO.Stream fs = new FileStream(path, FileMode.Create);
-                        byte[] bArr = new byte[1024];
-                        long sizes = 0;
-                        int size = ss.Read(bArr, 0, bArr.Length);
-                        while (size > 0 && !windowClosed)
+                        using (System.IO.Stream ss = respone.GetResponseStream())
+                        using (System.IO.Stream fs = new FileStream(path, FileMode.Create))
                         {
-                            fs.Write(bArr, 0, size);
-                            sizes += size;
-                            this.BeginInvoke(new Action<long>(SetProgressBar), sizes);
-                            size = ss.Read(bArr, 0, bArr.Length);
+                            byte[] bArr = new byte[1024];
+                            long sizes = 0;
+                            int size = ss.Read(bArr, 0, bArr.Length);
+                            while (size > 0 && !windowClosed)
+                            {
+                                fs.Write(bArr, 0, size);
+                                sizes += size;
+                                this.BeginInvoke(new Action<long>(SetProgressBar), sizes);
+                                size = ss.Read(bArr, 0, bArr.Length);
+                            }
+                            ss.Close();
+                            fs.Close();
+                            if (maxPregressValue < 0 && !windowClosed)
+                            {
+                                // No content length: the download is complete once the stream ends.
+                                this.BeginInvoke(new Action(() =>
+                                {
+                                    maxPregressValue = sizes;
+                                    SetProgressBar(sizes);
+                                }));
+                            }
                         }
-                        ss.Close();
-                        fs.Close();
                     }
                     catch (Exception)
                     {
@@ -113,8 +124,11 @@ namespace GameBox.UI.Main.From
 
         public void SetProgressBar(long value)
         {
-            this.progressBar.Value = (int)(value * 100 / maxPregressValue);
-            this.pregressLabel.Text = String.Format("{0:P}", (double)value / maxPregressValue);
+            if (maxPregressValue > 0)
+            {
+                this.progressBar.Value = (int)(value * 100 / maxPregressValue);
+                this.pregressLabel.Text = String.Format("{0:P}", (double)value / maxPregressValue);
+            }
 
             if (value == maxPregressValue)
             {
@@ -138,6 +152,8 @@ namespace GameBox.UI.Main.From
                 {
                     System.Console.WriteLine(err.Message);
                 }
+                closeWindow(true);
+                return;
             }
             closeWindow();
         }
