@@ -53,7 +53,7 @@ namespace GalnoTia.Utils
                     {
                         if (textObjectNodeAttr.Name == "x:Key")
                         {
-                            String key2 = textObjectNodeAttr.Value.ToString();
+                            String key2 = textObjectNodeAttr.Value;
                             String content = textObjectNode.InnerText;
                             langs.Add(key2, content);
                             break;
@@ -91,7 +91,7 @@ namespace GalnoTia.Utils
 
         private void hook_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue == 120)
+            if (e.KeyCode == Keys.F9)
             {
                 bossKeyEvent();
             }
@@ -165,7 +165,7 @@ namespace GalnoTia.Utils
             visibleWindows.Add(window);
             if (window is System.Windows.Window)
             {
-                (window as System.Windows.Window).Closed += bossKeyWindowClose; ;
+                (window as System.Windows.Window).Closed += bossKeyWindowClose;
             }
             else if (window is Form)
             {
