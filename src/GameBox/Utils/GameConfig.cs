@@ -103,8 +103,7 @@ namespace GameBox.Utils
         {
             if (GameGlobal.CURRENT_PRE_GAME_ID == GameGlobal.PRE_LEGEND_GAME_ID)
             {
-                string feedBackUrl = supportHost + "/" + gameId + "/" + language + "?game_code=" + gameId;
-                return feedBackUrl;
+                return supportHost + "/" + gameId + "/" + language + "?game_code=" + gameId;
             }
             else if (GameGlobal.CURRENT_PRE_GAME_ID == GameGlobal.PRE_NARUTO_GAME_ID)
             {
@@ -134,19 +133,18 @@ namespace GameBox.Utils
         {
             GameConfig config = new GameConfig();
             Uri uri = null;
-            if (gameId == "naruto")
+            if (gameId == GameGlobal.PRE_NARUTO_GAME_ID)
             {
                 uri = new Uri(GameResource.resourceRoot() + "Resource/Config/Naruto.cfg", UriKind.Relative);
             }
-            else if (gameId == "lo")
+            else if (gameId == GameGlobal.PRE_LEGEND_GAME_ID)
             {
                 uri = new Uri(GameResource.resourceRoot() + "Resource/Config/Legend.cfg", UriKind.Relative);
             }
             if (uri != null)
             {
                 XmlDocument document = new XmlDocument();
-                System.Windows.Resources.StreamResourceInfo xmlInfo = null;
-                xmlInfo = Application.GetResourceStream(uri);
+                System.Windows.Resources.StreamResourceInfo xmlInfo = Application.GetResourceStream(uri);
                 Stream streamConfig = xmlInfo.Stream;
                 document.Load(streamConfig);
                 config.gameName = document.SelectSingleNode("Config/GameName").InnerText;
@@ -158,11 +156,11 @@ namespace GameBox.Utils
                 uri = new Uri(GameResource.resourceRoot() + "Resource/Config/Common.cfg", UriKind.Relative);
                 xmlInfo = Application.GetResourceStream(uri);
                 streamConfig = xmlInfo.Stream;
-                XmlDocument command = new XmlDocument();
-                command.Load(streamConfig);
-                config.gameDomain = command.SelectSingleNode("Config/GameDomain").InnerText;
-                config.playHost = command.SelectSingleNode("Config/PlayHost").InnerText;
-                string language = command.SelectSingleNode("Config/Language").InnerText;
+                XmlDocument common = new XmlDocument();
+                common.Load(streamConfig);
+                config.gameDomain = common.SelectSingleNode("Config/GameDomain").InnerText;
+                config.playHost = common.SelectSingleNode("Config/PlayHost").InnerText;
+                string language = common.SelectSingleNode("Config/Language").InnerText;
                 if (language == "pt" && gameId == GameGlobal.PRE_LEGEND_GAME_ID)
                 {
                     config.gameId = config.preGameId + "br";
@@ -179,15 +177,15 @@ namespace GameBox.Utils
                     language = "tr";
                 }
                 config.language = language;
-                config.gameCode = command.SelectSingleNode("Config/GameCode").InnerText;
-                config.clientVersion = command.SelectSingleNode("Config/ClientVersion").InnerText;
-                config.webVersion = command.SelectSingleNode("Config/WebVersion").InnerText;
-                config.channel = command.SelectSingleNode("Config/Channel").InnerText;
-                config.copyright = command.SelectSingleNode("Config/Copyright").InnerText;
-                config.userSecretKey = command.SelectSingleNode("Config/UserSecretKey").InnerText;
-                config.facebookAuthUrlIdentify = command.SelectSingleNode("Config/FacebookAuthUrlIdentify").InnerText;
-                config.facebookAuthWebUrlIdentify = command.SelectSingleNode("Config/FacebookAuthWebUrlIdentify").InnerText;
-                config.googleAuthUrlIdentify = command.SelectSingleNode("Config/GoogleAuthUrlIdentify").InnerText;
+                config.gameCode = common.SelectSingleNode("Config/GameCode").InnerText;
+                config.clientVersion = common.SelectSingleNode("Config/ClientVersion").InnerText;
+                config.webVersion = common.SelectSingleNode("Config/WebVersion").InnerText;
+                config.channel = common.SelectSingleNode("Config/Channel").InnerText;
+                config.copyright = common.SelectSingleNode("Config/Copyright").InnerText;
+                config.userSecretKey = common.SelectSingleNode("Config/UserSecretKey").InnerText;
+                config.facebookAuthUrlIdentify = common.SelectSingleNode("Config/FacebookAuthUrlIdentify").InnerText;
+                config.facebookAuthWebUrlIdentify = common.SelectSingleNode("Config/FacebookAuthWebUrlIdentify").InnerText;
+                config.googleAuthUrlIdentify = common.SelectSingleNode("Config/GoogleAuthUrlIdentify").InnerText;
                 streamConfig.Close();
             }
             return config;
