@@ -31,8 +31,7 @@ namespace GameBox
             type = Encoding.Default.GetString(Convert.FromBase64String(type));
             String callback = (string)data["callback"];
 
-            String gameConfig;
-             gameConfig = JsonConvert.SerializeObject(new
+            String gameConfig = JsonConvert.SerializeObject(new
             {
                 gameName = GameGlobal.share.gameConfig.gameName,
                 iconUrl = "//" + GameGlobal.share.gameConfig.playHost.Replace("https://", "") + 
@@ -52,15 +51,14 @@ namespace GameBox
                 browserSource = "2",
                 topSocket = "//api.gamebox.example/api/game/gbox-news?gamecode=" +  GameGlobal.share.gameConfig.gameId
             });
-            var brr = System.Text.Encoding.Default.GetBytes(gameConfig);  
-            gameConfig = System.Convert.ToBase64String(brr);
+            gameConfig = Convert.ToBase64String(Encoding.Default.GetBytes(gameConfig));
             String wrap = JsonConvert.SerializeObject(new {data = gameConfig });
             Console.WriteLine(callback + ":" + wrap);
-            String Func = "(function(n,d){{var o=window,f=window,p=n.split('.');for(var i=0;i<p.length;i++){{o=f;f=f[p[i]];}}f.call(o,d);}})({0},'{1}')";
-            Func = String.Format(Func, JsonConvert.SerializeObject(callback), wrap);
+            String script = "(function(n,d){{var o=window,f=window,p=n.split('.');for(var i=0;i<p.length;i++){{o=f;f=f[p[i]];}}f.call(o,d);}})({0},'{1}')";
+            script = String.Format(script, JsonConvert.SerializeObject(callback), wrap);
             gamePlayForm.Invoke(new MethodInvoker(() =>
             {
-                browser.GetMainFrame().ExecuteJavaScriptAsync(Func);
+                browser.GetMainFrame().ExecuteJavaScriptAsync(script);
             }));
         }
         
