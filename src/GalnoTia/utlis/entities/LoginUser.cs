@@ -71,8 +71,7 @@ namespace GalnoTia.utlis.entities
                 var objstr = System.IO.File.ReadAllText(fileName);
                 if (objstr.Length > 0)
                 {
-                    var usersStr = System.IO.File.ReadAllText(fileName);
-                    usersStr = AESHelper.AesDecrypt(usersStr, GameGlobal.share.gameConfig.userSecretKey);
+                    var usersStr = AESHelper.AesDecrypt(objstr, GameGlobal.share.gameConfig.userSecretKey);
                     list = JsonConvert.DeserializeObject<List<JObject>>(usersStr);
                 }
                 if (list == null)
